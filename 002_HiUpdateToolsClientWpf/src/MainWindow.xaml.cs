@@ -176,6 +176,11 @@ namespace HiUpdateTools.Client.Wpf
                             {
                                 Thread.Sleep(25);
                             }
+
+                            if (DownloadError != null)
+                            {
+                                throw DownloadError;
+                            }
                         }
 
                         RunOnUiThread(() =>
@@ -216,8 +221,10 @@ namespace HiUpdateTools.Client.Wpf
         }
 
         public bool IsBusy { get; set; }
+        public Exception DownloadError { get; set; }
         void Downloader_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            DownloadError = e.Error;
             IsBusy = false;
         }
 
