@@ -18,8 +18,9 @@ namespace RensaTor
     public partial class MainWindow
     {
         /// <summary>
-        /// File name that the last process started by NavigationTo was launched with. It is null
-        /// until a navigation succeeds and stays unchanged when Process.Start returns null.
+        /// File name that the last process started by NavigationTo was launched with, or, for a URL
+        /// opened through the shell, the name of the process the shell started. It is null until a
+        /// navigation succeeds and stays unchanged when Process.Start returns null.
         /// </summary>
         private string _usedIEName;
         /// <summary>
@@ -109,7 +110,14 @@ namespace RensaTor
                 // contains the stored name is killed; "Chrome" matches "chrome".
                 if (item.ProcessName.IndexOf(usedName, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    item.Kill();
+                    try
+                    {
+                        item.Kill();
+                    }
+                    catch (Exception)
+                    {
+                        // The process has already exited or may not be ended by this user.
+                    }
                 }
             }
         }
@@ -181,7 +189,7 @@ namespace RensaTor
 
         private void btnTimerUserDefine_Click(object sender, RoutedEventArgs e)
         {
-            Daojishi(1, btnTimerOne);
+            Daojishi(1, (Button)sender);
         }
 
         /// <summary>
@@ -241,7 +249,7 @@ namespace RensaTor
                 // the previous name is kept.
                 if (process != null)
                 {
-                    this._usedIEName = process.StartInfo.FileName;
+                    this._usedIEName = string.IsNullOrEmpty(browser) ? process.ProcessName : process.StartInfo.FileName;
                 }
             }
             catch (Exception ex)
