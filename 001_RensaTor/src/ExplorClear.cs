@@ -69,6 +69,7 @@ namespace RensaTor
             p.StartInfo.CreateNoWindow = true;
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
     }
 }
