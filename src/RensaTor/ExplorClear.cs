@@ -30,8 +30,8 @@ namespace RensaTor
         public enum ShowCommands : int
         {
             SW_HIDE = 0,
-            SW_SHOWNOrmAL = 1,
-            SW_NOrmAL = 1,
+            SW_SHOWNORMAL = 1,
+            SW_NORMAL = 1,
             SW_SHOWMINIMIZED = 2,
             SW_SHOWMAXIMIZED = 3,
             SW_MAXIMIZE = 3,

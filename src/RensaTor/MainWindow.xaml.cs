@@ -52,7 +52,7 @@ namespace RensaTor
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.StackTrace.ToString());
+                MessageBox.Show(ex.StackTrace);
             }
         }
 
@@ -103,8 +103,7 @@ namespace RensaTor
             string usedName = this._usedIEName.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)
                 ? this._usedIEName.Substring(0, this._usedIEName.Length - 4)
                 : this._usedIEName;
-            Process[] myproc = Process.GetProcesses();
-            foreach (Process item in myproc)
+            foreach (Process item in Process.GetProcesses())
             {
                 // This is a case-insensitive substring test, so every running process whose name
                 // contains the stored name is killed; "Chrome" matches "chrome".
@@ -134,8 +133,7 @@ namespace RensaTor
 
         private void btnGetXinyu_Click(object sender, RoutedEventArgs e)
         {
-            string selectedXinYuPath = GetXinYuPath();
-            NavigationTo(selectedXinYuPath);
+            NavigationTo(GetXinYuPath());
         }
 
         private void btnNoteBook_Click(object sender, RoutedEventArgs e)
@@ -208,7 +206,6 @@ namespace RensaTor
                 timer.Stop();
                 btn.IsEnabled = true;
                 MessageBox.Show(string.Format("倒计时{0}分钟结束！", minute));
-                return;
             });
             // Disabling the button until the tick prevents a second, overlapping timer for the
             // same button.
@@ -252,7 +249,7 @@ namespace RensaTor
                     this._usedIEName = string.IsNullOrEmpty(browser) ? process.ProcessName : process.StartInfo.FileName;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("您的电脑未安装此浏览器，请重新选择！");
             }
@@ -336,7 +333,7 @@ namespace RensaTor
                         {
                             checker.RunUpdate();
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             // If starting the update fails, the handler returns and the
                             // application keeps running its current version.
