@@ -144,7 +144,7 @@ namespace HiUpdateTools.Client.Wpf
 
                             var uri = new Uri(string.Format("{0}://{1}/{2}{3}.deploy",
                                                             Checker.ClientConfg.ClientPathType,
-                                                            Checker.ClientConfg.ClientPath.TrimEnd("/".ToCharArray()),
+                                                            Checker.ClientConfg.ClientPath.TrimEnd('/'),
                                                             Checker.ServerConfg.Version,
                                                             file.Name.Replace("\\", "/")
                                                            ));
@@ -185,7 +185,7 @@ namespace HiUpdateTools.Client.Wpf
 
                         RunOnUiThread(() =>
                         {
-                            lbStatus.Content  = string.Format("Prepare run application...");
+                            lbStatus.Content  = "Prepare run application...";
                             pbTotal.Visibility = Visibility.Hidden;
                         });
 
@@ -194,7 +194,7 @@ namespace HiUpdateTools.Client.Wpf
 
                         RunOnUiThread(() =>
                         {
-                            lbStatus.Content = string.Format("Runnnig application...");
+                            lbStatus.Content = "Runnnig application...";
                         });
                     }
                     catch (Exception ex)

@@ -56,7 +56,7 @@ namespace HiUpdateTools.Client.Wpf
 
             var uri = new Uri(string.Format("{0}://{1}/ServerConfig.xml",
                                             ClientConfg.ClientPathType,
-                                            ClientConfg.ClientPath.TrimEnd("/".ToCharArray())));
+                                            ClientConfg.ClientPath.TrimEnd('/')));
 
             using (var reader = new StringReader(Downloader.DownloadString(uri)))
             {
